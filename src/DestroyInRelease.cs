@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyInRelease : MonoBehaviour
+{
+    private void Awake()
+    {
+        Destroy(gameObject);
+    }
+}
