@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 [RequireComponent(typeof(Renderer))]
 public class TiledBackgroundItem : MonoBehaviour

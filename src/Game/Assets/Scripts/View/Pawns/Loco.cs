@@ -2,8 +2,6 @@ using System;
 using Game.Assets.Scripts.Core.Behaviours;
 using Game.Assets.Scripts.Common;
 using Game.Assets.Scripts.Core.Factories.Attributes;
-using Game.Assets.Scripts.Core.Timers;
-using Game.Assets.Scripts.Screens;
 using GaltaNo.Sound;
 using UnityEngine;
 

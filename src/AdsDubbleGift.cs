@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using Game.Assets.Scripts.View;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The gold egg's offer to double its coins for a video.
+public class AdsDubbleGift : MonoBehaviour
+{
+    [SerializeField] private Button button;
+
+    public void Init(Action onDoubled)
+    {
+        button.onClick.AddListener(() =>
+        {
+            Ads.ShowVideo("Main_Menu", new Dictionary<string, object>() { { "gameID", LevelGenerator.gameID } }, () =>
+            {
+                Hide();
+                onDoubled();
+            }, null);
+        });
+        Hide();
+    }
+
+    public void Show()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+}

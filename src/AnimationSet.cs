@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+// One animation of an AnimationSprite: its frames, played once or in a loop.
+[Serializable]
+public class AnimationSet
+{
+    public string animationID;
+    public bool isLoop;
+    public AnimationFrame[] frames;
+
+    [Serializable]
+    public class AnimationFrame
+    {
+        public Sprite sprite;
+        public float delay;
+
+        public Sprite GetSprite()
+        {
+            return sprite;
+        }
+
+        public float GetDelay()
+        {
+            return delay;
+        }
+    }
+}

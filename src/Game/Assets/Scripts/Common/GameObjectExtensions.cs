@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace Game.Assets.Scripts.Common
+{
+    public static class GameObjectExtensions
+    {
+        public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component
+        {
+            var component = gameObject.GetComponent<T>();
+            return component != null ? component : gameObject.AddComponent<T>();
+        }
+
+        // The component of the child at that path ("Body/Loco"), or null.
+        public static T GetComponent<T>(this GameObject gameObject, string childPath) where T : Component
+        {
+            var child = gameObject.transform.Find(childPath);
+            return child == null ? null : child.GetComponent<T>();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+
+namespace Game.Assets.Scripts.View.ViewModels
+{
+    // A view model over a ScriptableObject loaded from Resources at FilePath.
+    public abstract class ViewModelSO<T> : IDisposable where T : ScriptableObject
+    {
+        private T model;
+
+        protected abstract string FilePath { get; }
+
+        protected T Model
+        {
+            get
+            {
+                if (model == null)
+                {
+                    model = Resources.Load<T>(FilePath);
+                }
+                return model;
+            }
+        }
+
+        public virtual void Dispose()
+        {
+            model = null;
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using Game.Assets.Scripts.Core.Json;
+using UnityEngine;
+
+namespace Game.Assets.Scripts.View.ViewModels
+{
+    public interface IHasId
+    {
+        string Id { get; }
+    }
+
+    // The base of view models that are made from a node of JSON data.
+    public abstract class ChildrenContainer
+    {
+    }
+
+    [Serializable]
+    public class MinMaxValue
+    {
+        public float Min;
+        public float Max;
+
+        public MinMaxValue()
+        {
+        }
+
+        public MinMaxValue(float min, float max)
+        {
+            Min = min;
+            Max = max;
+        }
+    }
+
+    public partial class GameCameraViewModel
+    {
+        private static void DecodeFieldModeSetting(JsonData node, ref MinMaxValue fovSize, ref Vector3 originalPosition, ref Vector3 originalRotation)
+        {
+            var fov = node.GetNode("fovSize", '/');
+            fovSize = new MinMaxValue(fov.GetFloat("Min"), fov.GetFloat("Max"));
+            originalPosition = DecodeVector3(node.GetNode("originalPosition", '/'));
+            originalRotation = DecodeVector3(node.GetNode("originalRotation", '/'));
+        }
+
+        private static Vector3 DecodeVector3(JsonData node)
+        {
+            return new Vector3(node.GetFloat("x"), node.GetFloat("y"), node.GetFloat("z"));
+        }
+    }
+}

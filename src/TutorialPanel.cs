@@ -1,0 +1,20 @@
+using UnityEngine;
+
+// The tutorial's hints: first swipe, then tap.
+public class TutorialPanel : MonoBehaviour
+{
+    [SerializeField] private GameObject swipe;
+    [SerializeField] private GameObject tap;
+
+    public void ShowSwipe()
+    {
+        swipe.SetActive(true);
+        tap.SetActive(false);
+    }
+
+    public void ShowTap()
+    {
+        swipe.SetActive(false);
+        tap.SetActive(true);
+    }
+}
