@@ -15,7 +15,7 @@ namespace GaltaNo.GameServices
             {
                 Achievements[id] = progress;
             }
-            Host.Print("GameServices: achievement " + id + " " + progress + "%");
+            Host.Print("GameServices: achievement " + id + " " + progress.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "%");
         }
 
         public static void ReportScore(int score)

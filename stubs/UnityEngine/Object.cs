@@ -163,9 +163,20 @@ namespace UnityEngine
         {
             if (type == typeof(RectTransform) && !(transform is RectTransform))
             {
+                var old = transform;
                 var rect = new RectTransform();
                 rect.gameObject = this;
-                rect.CopyLayout(transform);
+                rect.CopyLayout(old);
+                rect.parentTransform = old.parentTransform;
+                if (old.parentTransform != null)
+                {
+                    old.parentTransform.children[old.parentTransform.children.IndexOf(old)] = rect;
+                }
+                foreach (var child in old.children)
+                {
+                    child.parentTransform = rect;
+                    rect.children.Add(child);
+                }
                 components[0] = rect;
                 return rect;
             }
