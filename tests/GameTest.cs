@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.View;
+using Game.Assets.Scripts.Core;
+using Game.Assets.Scripts.View;
+using Game.Assets.Scripts.View.Pawns;
+using GaltaNo.GameServices;
+using mixpanel;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test launches the game from GameEntry on the example's scene, with a profile of its own, and steps frames.
+public abstract class GameTest : IDisposable
+{
+    private readonly string profile = Path.Combine(Path.GetTempPath(), "raptor-race-" + Guid.NewGuid() + ".json");
+
+    protected GameTest()
+    {
+        Host.Out = TextWriter.Null;
+        Mixpanel.Tracked.Clear();
+        GameServices.Achievements.Clear();
+        NotificationManager.Scheduled.Clear();
+        Ads.VideoAvailable = true;
+        Launch();
+    }
+
+    protected void Launch()
+    {
+        Host.Reset();
+        PlayerPrefs.Path = profile;
+        RaptorScene.Build();
+        Host.Frame();
+    }
+
+    // Quits (the game is destroyed and saves its profile) and launches again.
+    protected void Restart()
+    {
+        UnityEngine.Object.Destroy(GameEntry.Instance.gameObject);
+        Launch();
+    }
+
+    public void Dispose()
+    {
+        var errors = Host.Errors.ToArray();
+        UnityEngine.Object.Destroy(GameEntry.Instance.gameObject);
+        Host.Reset();
+        File.Delete(profile);
+        Assert.Empty(errors);
+    }
+
+    protected static ERProfileStorageManager Profile
+    {
+        get { return ERProfileStorageManager.Instance; }
+    }
+
+    protected static Loco Loco
+    {
+        get { return ExtinctionRace.Instance.Loco; }
+    }
+
+    protected static void Wait(float seconds)
+    {
+        Host.Wait(seconds);
+    }
+
+    protected static void Click(string name)
+    {
+        Assert.True(Host.Click(name), "cannot click " + name);
+        Host.Frame();
+    }
+
+    protected static void Tap()
+    {
+        Program.Touch(new Vector2(200, 300));
+    }
+
+    protected static void Swipe(bool up)
+    {
+        Program.Touch(new Vector2(200, 300), new Vector2(200, up ? 400 : 200));
+    }
+
+    protected static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    protected static string Text(string name)
+    {
+        return GameObject.Find(name).GetComponent<Text>().text;
+    }
+
+    protected static TrackedEvent[] Events(string name)
+    {
+        return Mixpanel.Tracked.Where(e => e.Name == name).ToArray();
+    }
+
+    protected static int Lane
+    {
+        get
+        {
+            var y = Loco.View.transform.position.y;
+            return Enumerable.Range(1, 3).OrderBy(i => Math.Abs(RaptorScene.RoadLaneY(i) - y)).First();
+        }
+    }
+
+    protected static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    // Starts a race from the menu and goes through the tutorial when it is shown; the level then runs.
+    protected static void StartRace(string button = "StartButton")
+    {
+        Click(button);
+        if (Shown("TutorialPanel"))
+        {
+            Swipe(true);
+            Tap();
+            Wait(1f);
+        }
+    }
+
+    // Stops the level's own obstacles and coins, so that a test places its own.
+    protected static void ClearRoad()
+    {
+        Find<ObstacleController>().StopObstaclesGeneration();
+        Find<CoinsController>().StopCoinsGeneration();
+        foreach (var road in UnityEngine.Object.FindObjectsOfType<RoadObject>())
+        {
+            UnityEngine.Object.Destroy(road.gameObject);
+        }
+    }
+
+    // Puts a road object of the scene's prefab on the raptor's x in that road lane, without its warning blink.
+    protected static T Drop<T>(string prefab, int wayID) where T : RoadObject
+    {
+        var roadObject = UnityEngine.Object.Instantiate(Resources.Load<T>(prefab));
+        RaptorScene.Set(roadObject, "blinkCount", 0);
+        var point = new GameObject("DropPoint").transform;
+        point.position = new Vector3(RaptorScene.RaptorX, RaptorScene.RoadLaneY(wayID), 0);
+        roadObject.Init(point, wayID, true);
+        Host.Frame();
+        return roadObject;
+    }
+
+    protected static void WaitForDeath()
+    {
+        for (int i = 0; i < 3000 && Loco.State != LocoState.Death; i++)
+        {
+            Host.Frame();
+        }
+        Assert.Equal(LocoState.Death, Loco.State);
+    }
+
+    // Plays a whole race: start, the raptor stays in its lane until an obstacle kills it, then the replay screen.
+    protected static void PlayRace(string button = "StartButton")
+    {
+        StartRace(button);
+        WaitForDeath();
+        Wait(2.5f);
+    }
+}
