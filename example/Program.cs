@@ -97,7 +97,7 @@ public static class Program
         }
         foreach (var button in UnityEngine.Object.FindObjectsOfType<Button>())
         {
-            Host.Print("Button " + button.name + (button.interactable ? "" : " (not interactable)"));
+            Host.Print("Button " + button.name + (button.interactable && button.image.raycastTarget ? "" : " (not clickable)"));
         }
         var digits = GameObject.Find("Score") == null ? "" : string.Concat(
             GameObject.Find("Score").transform.GetComponentsInChildren<Image>().Where(i => i.gameObject.activeInHierarchy && i.sprite != null).Select(i => i.sprite.name));

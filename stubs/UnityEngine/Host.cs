@@ -84,6 +84,8 @@ namespace UnityEngine
         // Answers false when no such object can be clicked.
         public static bool Click(string name)
         {
+            // The event system answers a click in its Update, after the Start of what became active.
+            Scene.RunStarts();
             var go = GameObject.Find(name);
             if (go == null)
             {
