@@ -415,6 +415,7 @@ namespace UnityEngine
             isPlaying = false;
         }
 
+        // No particles are simulated here, so there are none to clear.
         public void Clear()
         {
         }
