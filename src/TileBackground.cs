@@ -43,7 +43,7 @@ public class TileBackground : MonoBehaviour
     {
         timer += Time.deltaTime * currentSpeed;
 
-        material.SetFloat(propertyID, Mathf.Sign(timer));
+        material.SetFloat(propertyID, timer);
     }
 
     private void Awake()

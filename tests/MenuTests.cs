@@ -381,15 +381,20 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void BackgroundItemScrollsItsMaterialAtItsSpeed()
+    public void BackgroundsScrollTheirMaterialAtTheirSpeed()
     {
         var go = new GameObject("Item");
         go.SetActive(false);
-        go.AddComponent<SpriteRenderer>().sharedMaterial = new Material();
+        var renderer = go.AddComponent<SpriteRenderer>();
+        renderer.sharedMaterial = new Material();
         RaptorScene.Set(go.AddComponent<TiledBackgroundItem>(), "speedCurrent", 0.5f);
+        var tile = go.AddComponent<TileBackground>();
+        RaptorScene.Set(tile, "Cloud", renderer);
         go.SetActive(true);
+        tile.OnSetSpeed(25f);
         Wait(1f);
-        Assert.Equal(0.5f, go.GetComponent<SpriteRenderer>().material.mainTextureOffset.x, 3);
+        Assert.Equal(0.5f, renderer.material.mainTextureOffset.x, 3);
+        Assert.Equal(0.25f, renderer.sharedMaterial.GetFloat(Shader.PropertyToID("_Offset")), 3);
     }
 
     [Fact]

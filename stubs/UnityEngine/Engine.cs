@@ -346,11 +346,6 @@ namespace UnityEngine
         {
             bools[name] = value;
         }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out var v) && v;
-        }
     }
 
     public class Renderer : Component
