@@ -269,7 +269,7 @@ public class OfferTests : GameTest
         StartRace();
         Die();
         Wait(1.9f);
-        Profile.RepeatingCoinsTimeStamp = DateTime.Now.AddSeconds(0.95).ToString("o");
+        Profile.RepeatingCoinsTimeStamp = DateTime.Now.AddSeconds(0.5).ToString("o");
         Wait(0.6f);
         Assert.True(Shown("FreeCoinsBanner"));
         Assert.False(NotificationManager.Scheduled.ContainsKey(0));
