@@ -20,7 +20,7 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        Host.Out = TextWriter.Null;
+        Output = Capture();
         Mixpanel.Tracked.Clear();
         GameServices.Achievements.Clear();
         NotificationManager.Scheduled.Clear();
@@ -50,6 +50,16 @@ public abstract class GameTest : IDisposable
         Host.Reset();
         File.Delete(profile);
         Assert.Empty(errors);
+    }
+
+    // What the game and the stand-ins printed since the test began or since Capture was last called.
+    protected StringWriter Output { get; private set; }
+
+    protected static StringWriter Capture()
+    {
+        var output = new StringWriter();
+        Host.Out = output;
+        return output;
     }
 
     protected static ERProfileStorageManager Profile

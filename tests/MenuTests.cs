@@ -23,8 +23,6 @@ public class MenuTests : GameTest
 
     private static string SpriteOf(string name) => GameObject.Find(name).GetComponent<Image>().sprite.name;
 
-    private static StringWriter Capture() => (StringWriter)(Host.Out = new StringWriter());
-
     private static void Clicks(params string[] names)
     {
         foreach (var name in names)

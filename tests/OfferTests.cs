@@ -8,13 +8,6 @@ using Xunit;
 
 public class OfferTests : GameTest
 {
-    private readonly StringWriter output = new StringWriter();
-
-    public OfferTests()
-    {
-        Host.Out = output;
-    }
-
     // Death on a wall dropped in the raptor's lane; the wall, which does not move on by itself, is then removed.
     private static void Die()
     {
@@ -78,7 +71,7 @@ public class OfferTests : GameTest
         Assert.True(score > 0);
         Assert.True(Shown("ReplayButton"));
         Assert.Equal(score.ToString(), ScoreShown());
-        Assert.Contains("GameServices: score " + score, output.ToString());
+        Assert.Contains("GameServices: score " + score, Output.ToString());
         Assert.Equal(1, Profile.ReplayRaceCount);
 
         Click("ReplayButton");
@@ -224,7 +217,7 @@ public class OfferTests : GameTest
         Ads.VideoAvailable = false;
         RaceToReplay("ReplayButton");
         Assert.False(Shown("RateUsBanner"));
-        Assert.Single(output.ToString().Split('\n'), l => l.StartsWith("OpenURL: https://play.google.com/store/apps/details?id="));
+        Assert.Single(Output.ToString().Split('\n'), l => l.StartsWith("OpenURL: https://play.google.com/store/apps/details?id="));
     }
 
     [Fact]

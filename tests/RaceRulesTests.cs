@@ -9,16 +9,9 @@ using Xunit;
 
 public class RaceRulesTests : GameTest
 {
-    private readonly StringWriter output = new StringWriter();
-
-    public RaceRulesTests()
-    {
-        Host.Out = output;
-    }
-
     private int Sounds(string sound)
     {
-        return output.ToString().Split('\n').Count(line => line.Trim() == "Sound: EnumSound/" + sound);
+        return Output.ToString().Split('\n').Count(line => line.Trim() == "Sound: EnumSound/" + sound);
     }
 
     private static T WaitFor<T>(Func<T> find) where T : class
