@@ -30,21 +30,16 @@ namespace UnityEngine
         internal static void Report(Exception e)
         {
             Errors.Add(e);
-            Print("Exception: " + e);
+            Print("Exception: " + e.GetType().Name + ": " + e.Message);
         }
 
         // Objects made inside build are assets (prefabs): they get no messages and are not in the scene.
-        public static GameObject Prefab(string path, Func<GameObject> build)
+        public static void Prefab(string path, Func<GameObject> build)
         {
             Scene.BuildingAsset = true;
             try
             {
-                var prefab = build();
-                if (path != null)
-                {
-                    Resources.Registered[path] = prefab;
-                }
-                return prefab;
+                Resources.Registered[path] = build();
             }
             finally
             {
