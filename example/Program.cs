@@ -88,6 +88,21 @@ public static class Program
         Host.Frame();
     }
 
+    // The score's digits as the screen shows them; empty while the score is hidden.
+    public static string ScoreShown()
+    {
+        var score = GameObject.Find("Score");
+        return score == null ? "" : string.Concat(score.transform.GetComponentsInChildren<Image>()
+            .Where(i => i.gameObject.activeInHierarchy && i.sprite != null).Select(i => i.sprite.name));
+    }
+
+    // The road lane (1 bottom to 3 top) nearest to the raptor.
+    public static int RaptorLane()
+    {
+        var y = ExtinctionRace.Instance.Loco.View.transform.position.y;
+        return Enumerable.Range(1, 3).OrderBy(i => Math.Abs(RaptorScene.RoadLaneY(i) - y)).First();
+    }
+
     // What the screen shows: texts, buttons, the score's digits, the raptor and the road objects.
     private static void Screen()
     {
@@ -99,16 +114,13 @@ public static class Program
         {
             Host.Print("Button " + button.name + (button.interactable && button.image.raycastTarget ? "" : " (not clickable)"));
         }
-        var digits = GameObject.Find("Score") == null ? "" : string.Concat(
-            GameObject.Find("Score").transform.GetComponentsInChildren<Image>().Where(i => i.gameObject.activeInHierarchy && i.sprite != null).Select(i => i.sprite.name));
+        var digits = ScoreShown();
         if (digits != "")
         {
             Host.Print("Score: " + digits);
         }
         var loco = ExtinctionRace.Instance.Loco;
-        var y = loco.View.transform.position.y;
-        var lane = Enumerable.Range(1, 3).OrderBy(i => Math.Abs(RaptorScene.RoadLaneY(i) - y)).First();
-        Host.Print("Raptor: lane " + lane + ", " + loco.State + ", x " + loco.View.transform.position.x.ToString("0.00"));
+        Host.Print("Raptor: lane " + RaptorLane() + ", " + loco.State + ", x " + loco.View.transform.position.x.ToString("0.00"));
         foreach (var road in UnityEngine.Object.FindObjectsOfType<RoadObject>())
         {
             var kind = road is Obstacle ? ((Obstacle)road).GetObstacleType().ToString() : "Coin";

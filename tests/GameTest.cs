@@ -110,11 +110,7 @@ public abstract class GameTest : IDisposable
 
     protected static int Lane
     {
-        get
-        {
-            var y = Loco.View.transform.position.y;
-            return Enumerable.Range(1, 3).OrderBy(i => Math.Abs(RaptorScene.RoadLaneY(i) - y)).First();
-        }
+        get { return Program.RaptorLane(); }
     }
 
     protected static T Find<T>() where T : UnityEngine.Object

@@ -50,12 +50,6 @@ public class OfferTests : GameTest
         }
     }
 
-    private static string ScoreShown()
-    {
-        return string.Concat(GameObject.Find("Score").transform.GetComponentsInChildren<Image>()
-            .Where(i => i.gameObject.activeInHierarchy && i.sprite != null).Select(i => i.sprite.name));
-    }
-
     [Fact]
     public void GameOverShowsTheReplayScreenWithTheScoreReportsItAndReplayStartsANewRace()
     {
@@ -70,7 +64,7 @@ public class OfferTests : GameTest
         var score = int.Parse(gameOver.Properties["score"].ToString());
         Assert.True(score > 0);
         Assert.True(Shown("ReplayButton"));
-        Assert.Equal(score.ToString(), ScoreShown());
+        Assert.Equal(score.ToString(), Program.ScoreShown());
         Assert.Contains("GameServices: score " + score, Output.ToString());
         Assert.Equal(1, Profile.ReplayRaceCount);
 
@@ -127,7 +121,7 @@ public class OfferTests : GameTest
         Click("BoosterButton");
         Wait(1f);
         Assert.Equal(100, Profile.BestScore);
-        Assert.Equal("100", ScoreShown());
+        Assert.Equal("100", Program.ScoreShown());
         Assert.InRange(Timer.curTimeInSec, 20f, 20.1f);
         Wait(1f);
         Assert.False(Shown("BoosterButton"));
