@@ -36,10 +36,11 @@ public abstract class GameTest : IDisposable
         Host.Frame();
     }
 
-    // Quits (the game is destroyed and saves its profile) and launches again.
+    // Quits (the game is destroyed and saves its profile) with no error reported, and launches again.
     protected void Restart()
     {
         UnityEngine.Object.Destroy(GameEntry.Instance.gameObject);
+        Assert.Empty(Host.Errors);
         Launch();
     }
 

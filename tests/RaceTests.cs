@@ -24,4 +24,16 @@ public class RaceTests : GameTest
         Assert.Equal(42, Profile.Coins);
         Assert.Equal(1, Profile.ReplayRaceCount);
     }
+
+    [Fact]
+    public void QuittingDuringTheFirstTutorialKeepsTheProfile()
+    {
+        Click("StartButton");
+        Assert.True(Shown("TutorialPanel"));
+        Profile.Coins = 7;
+        Restart();
+
+        Assert.Equal(2, Profile.LaunchAppCount);
+        Assert.Equal(7, Profile.Coins);
+    }
 }

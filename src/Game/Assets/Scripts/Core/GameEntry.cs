@@ -56,12 +56,12 @@ namespace Game.Assets.Scripts.Core
 
         private void OnDestroy()
         {
+            ERProfileStorageManager.Instance.SaveAll();
             if (game != null)
             {
                 game.Dispose();
                 inputManager.Dispose();
             }
-            ERProfileStorageManager.Instance.SaveAll();
         }
     }
 }

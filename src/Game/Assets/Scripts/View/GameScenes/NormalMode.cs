@@ -418,8 +418,8 @@ namespace Game.Assets.Scripts.View.GameScenes
             base.Dispose();
 
             mainCharacter.Dispose();
-            _levelGenerator.Dispose();
             HideTutorial();
+            _levelGenerator.Dispose();
         }
 
         private void HandleSetSpeed(float speed)
