@@ -24,6 +24,13 @@ public class AdsDubbleGift : MonoBehaviour
 
     public void Show()
     {
+        Ads.adsRequestedSuperSonic++;
+        if (!Ads.IsVideoAvailable())
+        {
+            return;
+        }
+
+        Ads.adsProposedSuperSonic++;
         gameObject.SetActive(true);
     }
 

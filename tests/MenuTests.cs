@@ -143,6 +143,16 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void GoldEggsCoinsShowNoDoubleGiftWithoutAVideo()
+    {
+        Ads.VideoAvailable = false;
+        Menu<EggShopController>().GetGoldenEgg(60);
+        CrackEgg();
+        Assert.Equal(60, Profile.Coins);
+        Assert.False(Shown("DoubleGiftButton"));
+    }
+
+    [Fact]
     public void EggSkinsComeLockedFirstThenAsDuplicatesAndOfferShareAndPlay()
     {
         var shop = Menu<EggShopController>();

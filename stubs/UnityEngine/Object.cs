@@ -280,6 +280,11 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(System.Collections.IEnumerator routine)
         {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + gameObject.name + "' is inactive!");
+                return null;
+            }
             return Scene.StartCoroutine(this, routine, null);
         }
 
