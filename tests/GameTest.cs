@@ -31,6 +31,7 @@ public abstract class GameTest : IDisposable
     protected void Launch()
     {
         Host.Reset();
+        LevelGenerator.gameID = 0;
         PlayerPrefs.Path = profile;
         RaptorScene.Build();
         Host.Frame();
@@ -49,6 +50,7 @@ public abstract class GameTest : IDisposable
         var errors = Host.Errors.ToArray();
         UnityEngine.Object.Destroy(GameEntry.Instance.gameObject);
         Host.Reset();
+        UnityEngine.Random.InitState(Environment.TickCount);
         File.Delete(profile);
         Assert.Empty(errors);
     }

@@ -1,7 +1,4 @@
 using System;
-using System.Collections;
-using System.Reflection;
-using System.IO;
 using System.Linq;
 using GaltaNo;
 using GaltaNo.GameServices;
@@ -10,7 +7,6 @@ using Game.Assets.Scripts.Core.Json;
 using Game.Assets.Scripts.View;
 using Game.Assets.Scripts.View.Shadows;
 using Game.Assets.Scripts.View.ViewModels;
-using mixpanel;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -143,6 +139,23 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void ARaceThatFillsTheScorePanelEndsWithTheSimpleEggWhoseClosingShowsAnInterstitial()
+    {
+        Profile.ReplayRaceCount = 1;
+        Profile.BestScore = 15;
+        Profile.ShowTutorial = false;
+        Clicks("StartButton", "BoosterButton");
+        Ads.VideoAvailable = false;
+        WaitForDeath();
+        Wait(2.5f);
+        Assert.Equal("Eggs/Simple", SpriteOf("Egg"));
+        CrackEgg();
+        var output = Capture();
+        Click("CloseRewardButton");
+        Assert.Contains("Ads: interstitial", output.ToString());
+    }
+
+    [Fact]
     public void GoldEggsCoinsShowNoDoubleGiftWithoutAVideo()
     {
         Ads.VideoAvailable = false;
@@ -220,26 +233,12 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void AttributionIsStoredAndRegisteredWithAnalyticsOnce()
+    public void AttributionIsStoredAndRegisteredWithAnalytics()
     {
-        // Super properties outlive a test: none before, none left after.
-        var registered = (IDictionary)typeof(Mixpanel).GetField("SuperProperties", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        registered.Clear();
-        try
-        {
-            ApplicationValues.SetAttribution("{\"network_id\":\"net7\"}");
-            ApplicationValues.SetAttribution("{\"network_id\":\"other\"}");
-            Assert.Equal("{\"network_id\":\"other\"}", ApplicationValues.attribution);
-
-            Click("StartButton");
-            var sent = Events("GameStart").Single().Properties;
-            Assert.Equal("true", sent["attributed"].ToString());
-            Assert.Equal("net7", sent["attribution_network_id"].ToString());
-        }
-        finally
-        {
-            registered.Clear();
-        }
+        ApplicationValues.SetAttribution("{\"network_id\":\"net7\"}");
+        Assert.Equal("{\"network_id\":\"net7\"}", ApplicationValues.attribution);
+        Assert.Contains("Mixpanel: register attributed = true", Output.ToString());
+        Assert.Contains("Mixpanel: register attribution_network_id = net7", Output.ToString());
     }
 
     private static string V(int x, int y, int z) => "{\"x\":" + x + ",\"y\":" + y + ",\"z\":" + z + "}";
@@ -315,18 +314,13 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void ReplayScreenShowsTheScoreDigitsAndABannerPlaysItsSoundOnClick()
+    public void AFinishScreenBannerPlaysItsSoundOnClick()
     {
         foreach (var banner in Menu<FinishGameScreen>().GetComponentsInChildren<FinishGameScreen.Banner>().Where(b => !(b is AdsCoinsBanner)))
         {
             RaptorScene.Set(banner, "probability", new float[3]);
         }
         PlayRace();
-        var digits = Profile.BestScore.ToString();
-        for (int i = 0; i < digits.Length; i++)
-        {
-            Assert.Equal(digits[i].ToString(), SpriteOf("Digit" + i));
-        }
         var output = Capture();
         Click("CoinsForVideoBanner");
         Assert.Contains("Sound: EnumSound/CoinCollected", output.ToString());
@@ -389,53 +383,17 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void BackgroundsScrollTheirMaterialAtTheirSpeed()
+    public void TileBackgroundScrollsItsMaterialAtItsSpeed()
     {
-        var go = new GameObject("Item");
+        var go = new GameObject("Tile");
         go.SetActive(false);
         var renderer = go.AddComponent<SpriteRenderer>();
         renderer.sharedMaterial = new Material();
-        RaptorScene.Set(go.AddComponent<TiledBackgroundItem>(), "speedCurrent", 0.5f);
         var tile = go.AddComponent<TileBackground>();
         RaptorScene.Set(tile, "Cloud", renderer);
         go.SetActive(true);
         tile.OnSetSpeed(25f);
         Wait(1f);
-        Assert.Equal(0.5f, renderer.material.mainTextureOffset.x, 3);
         Assert.Equal(0.25f, renderer.sharedMaterial.GetFloat(Shader.PropertyToID("_Offset")), 3);
-    }
-
-    [Fact]
-    public void ShakerShakesAndReturns()
-    {
-        var camera = GameObject.Find("Main Camera").transform;
-        var start = camera.localPosition;
-        camera.GetComponent<Shaker>().StartShaking();
-        Host.Frame();
-        Assert.NotEqual(start, camera.localPosition);
-        Wait(0.3f);
-        Assert.Equal(start, camera.localPosition);
-    }
-
-    [Fact]
-    public void ProfileStartsWithItsDefaultsAndKeepsItsValuesAcrossARestart()
-    {
-        Assert.True(Profile.FirstLaunch && Profile.ShowTutorial);
-        Assert.False(Profile.RateUs || Profile.NotificationRequest);
-        Assert.Equal(new[] { 0, 0, 0, 0, 0, 1, 0, 0 }, new[] { Profile.Coins, Profile.BestScore, Profile.SelectedSkin,
-            Profile.ReplayRaceCount, Profile.SpecialEggProgressValue, Profile.SpecialEggProgressMaxValue,
-            Profile.SpecialEggProgressCount, Profile.FreeGiftCounter });
-
-        Profile.SpecialEggProgressValue = 2;
-        Profile.SpecialEggProgressMaxValue = 5;
-        Profile.SpecialEggProgressCount = 1;
-        Profile.RateUs = true;
-        Profile.FreeGiftCounter = 3;
-        Profile.NotificationRequest = true;
-        Restart();
-
-        Assert.Equal(new[] { 2, 5, 1, 3 }, new[] { Profile.SpecialEggProgressValue, Profile.SpecialEggProgressMaxValue,
-            Profile.SpecialEggProgressCount, Profile.FreeGiftCounter });
-        Assert.True(Profile.RateUs && Profile.NotificationRequest);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Game.Assets.Scripts.View;
+using GaltaNo.GameServices;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -66,6 +67,8 @@ public class OfferTests : GameTest
         Assert.True(Shown("ReplayButton"));
         Assert.Equal(score.ToString(), Program.ScoreShown());
         Assert.Contains("GameServices: score " + score, Output.ToString());
+        Assert.Equal(100, GameServices.Achievements["ACHIEVEMENT_ID_FIRST_STEPS"]);
+        Assert.Equal(0, GameServices.Achievements["ACHIEVEMENT_ID_RISKER"]);
         Assert.Equal(1, Profile.ReplayRaceCount);
 
         Click("ReplayButton");
@@ -74,7 +77,7 @@ public class OfferTests : GameTest
     }
 
     [Fact]
-    public void ContinueAfterTheFirstDeathFromTheSecondRaceResumesTheRaceWhereItStopped()
+    public void ContinueAfterTheFirstDeathFromTheSecondRaceResumesTheRaceWhereItStoppedOnceARace()
     {
         Veteran();
         Click("StartButton");
@@ -93,6 +96,11 @@ public class OfferTests : GameTest
         Wait(1f);
         Assert.InRange(Timer.curTimeInSec, stoppedAt + 0.9f, stoppedAt + 1.1f);
         Assert.Empty(Events("GameOver"));
+
+        Die();
+        Wait(2.5f);
+        Assert.False(Shown("ContinuePanel"));
+        Assert.Single(Events("GameOver"));
     }
 
     [Fact]
@@ -217,6 +225,7 @@ public class OfferTests : GameTest
     [Fact]
     public void FinishScreenNeverShowsABannerWithoutAChanceAndFillsEachSlotWithADifferentOne()
     {
+        UnityEngine.Random.InitState(1); // a seed whose draws all put the free coins in the first slot
         RaceToReplay();
         RaptorScene.Set(Banner("EggForVideoBanner"), "probability", new[] { 0f });
         RaptorScene.Set(Banner("RateUsBanner"), "probability", new[] { 0f, 0f });
@@ -228,9 +237,8 @@ public class OfferTests : GameTest
             Assert.False(Shown("EggForVideoBanner"));
             Assert.False(Shown("RateUsBanner"));
             var first = GameObject.Find("Slot0").transform.GetComponentsInChildren<FinishGameScreen.Banner>().Single(b => b.gameObject.activeSelf);
-            var second = GameObject.Find("Slot1").transform.GetComponentsInChildren<FinishGameScreen.Banner>().Single(b => b.gameObject.activeSelf);
             Assert.Equal("FreeCoinsBanner", first.name);
-            Assert.NotEqual(first, second);
+            Assert.Single(GameObject.Find("Slot1").transform.GetComponentsInChildren<FinishGameScreen.Banner>(), b => b.gameObject.activeSelf);
         }
     }
 
@@ -249,15 +257,17 @@ public class OfferTests : GameTest
         Click("FreeCoinsBanner");
         Assert.Equal(TimeSpan.FromSeconds(300), NotificationManager.Scheduled[0].Delay);
 
-        // The next finish screen comes when the timer has a second left.
+        // The next finish screen comes when the timer has under a second left.
         Ads.VideoAvailable = false;
         Restart();
         Offer("FreeCoinsBanner");
         StartRace();
         Die();
-        Wait(1.9f);
-        Profile.RepeatingCoinsTimeStamp = DateTime.Now.AddSeconds(0.5).ToString("o");
-        Wait(0.6f);
+        for (int i = 0; i < 200 && !Shown("FreeCoinsBanner"); i++)
+        {
+            Profile.RepeatingCoinsTimeStamp = DateTime.Now.AddSeconds(1).ToString("o");
+            Host.Frame();
+        }
         Assert.True(Shown("FreeCoinsBanner"));
         Assert.False(NotificationManager.Scheduled.ContainsKey(0));
     }

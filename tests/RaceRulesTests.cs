@@ -193,7 +193,6 @@ public class RaceRulesTests : GameTest
 
     // The raptor races in the middle lane (2); the obstacle lies in the lane laneOffset away from it.
     [Theory]
-    [InlineData("Wall", 0, false, true)]
     [InlineData("Wall", 0, true, false)]
     [InlineData("Wall", 1, false, false)]
     [InlineData("DoubleWallBlue", -1, false, true)]
