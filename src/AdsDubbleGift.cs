@@ -4,7 +4,6 @@ using Game.Assets.Scripts.View;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The gold egg's offer to double its coins for a video.
 public class AdsDubbleGift : MonoBehaviour
 {
     [SerializeField] private Button button;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-// One animation of an AnimationSprite: its frames, played once or in a loop.
 [Serializable]
 public class AnimationSet
 {

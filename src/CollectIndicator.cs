@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The mark that tells something is ready to collect.
 public class CollectIndicator : MonoBehaviour
 {
     public void Init()

@@ -1,4 +1,3 @@
-// The seven obstacle prefabs.
 public enum ObstacleTypes
 {
     Wall,
@@ -17,7 +16,6 @@ public enum EggsTypes
     Gold
 }
 
-// How a skin is unlocked.
 public enum Skins
 {
     Free,
@@ -27,7 +25,6 @@ public enum Skins
     EggSkin
 }
 
-// Each sound's resource path is "EnumSound/<value>".
 public enum EnumSound
 {
     LocoJump,
@@ -40,7 +37,6 @@ public enum EnumSound
     BackgroundGameHigh
 }
 
-// (int)way is how many more lanes a road object covers above its own.
 public enum Ways
 {
     one,

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The replay screen's offers: its slots are filled with banners picked by their probability.
 public class FinishGameScreen : MonoBehaviour
 {
     public abstract class Banner : MonoBehaviour
@@ -36,7 +35,6 @@ public class FinishGameScreen : MonoBehaviour
             OnHide();
         }
 
-        // Shows the content of that state and hides the others.
         protected void ShowContent(int contentState)
         {
             for (int i = 0; i < content.Length; i++)
@@ -119,7 +117,6 @@ public class FinishGameScreen : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    // Refreshes the banners on show after one of them changed what the player has.
     public void UpdateBanners()
     {
         foreach (var banner in banners.Where(b => b.gameObject.activeSelf))
@@ -128,7 +125,6 @@ public class FinishGameScreen : MonoBehaviour
         }
     }
 
-    // A banner drawn with a chance in proportion to its probability; null when none has any.
     private static Banner Pick(List<Banner> candidates)
     {
         var weights = candidates.Select(b => Mathf.Max(0f, b.GetProbability())).ToList();

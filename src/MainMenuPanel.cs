@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The menu hub: it starts the menus and shows, per state, the start or replay screen and the score.
 public class MainMenuPanel : MonoBehaviour
 {
     [SerializeField] private GameObject menuContent;
@@ -108,7 +107,6 @@ public class MainMenuPanel : MonoBehaviour
         isInGame = false;
     }
 
-    // The score's digits, from the left, each through its CountersNumber.
     private void ShowScore(int value)
     {
         score.SetActive(true);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-// The race clock (curTimeInSec, in game time) and delayed or repeated calls on game time.
 public class Timer : MonoBehaviour
 {
     public static float curTimeInSec { get; private set; }
@@ -38,7 +37,6 @@ public class Timer : MonoBehaviour
         return StartCoroutine(InvokeAfter(delay, action));
     }
 
-    // Calls action once for each interval that passes during duration.
     public Coroutine CustomIvokeRepeatin(float duration, float interval, Action action)
     {
         return StartCoroutine(InvokeRepeating(duration, interval, action));

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The tutorial's hints: first swipe, then tap.
 public class TutorialPanel : MonoBehaviour
 {
     [SerializeField] private GameObject swipe;

@@ -252,7 +252,7 @@ public class MenuTests : GameTest
     {
         var json = "{\"originalPosition\":" + V(1, 2, -10) + ",\"originalRotation\":" + V(3, 4, 5) + ",\"fovSize\":" + R(5, 8)
             + ",\"positionXForFOVSizeMax\":" + R(-1, 1) + ",\"positionYForFOVSizeMax\":" + R(-2, 2)
-            + ",\"speedZoom\":\"1.5\",\"speedMove\":2,\"farClipPlane\":100,\"backgroundLocalPosition\":" + V(0, 0, 20)
+            + ",\"speedZoom\":1.5,\"speedMove\":2,\"farClipPlane\":100,\"backgroundLocalPosition\":" + V(0, 0, 20)
             + ",\"backgroundLocalRotation\":" + V(0, 90, 0) + ",\"backgroundLocalScale\":" + V(2, 3, 1)
             + ",\"FieldMode12x8\":" + Mode(12) + ",\"FieldMode10x6\":" + Mode(10) + ",\"FieldMode8x4\":" + Mode(8) + ",\"FieldMode6x2\":" + Mode(6) + "}";
         var camera = new GameCameraViewModel(new JsonData("GameCamera", json));

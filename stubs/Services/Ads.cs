@@ -1,5 +1,6 @@
-// Stand-in for the ads SDK (not its code): no ad is shown. A video is available while VideoAvailable says so (true
-// unless a test clears it); ShowVideo prints its placement and calls completed, or failed when there is no video.
+// Stand-in for the ads SDK, Ads and AdsFlow (not its code): no ad is shown. A video is available while VideoAvailable
+// says so (true unless a test clears it); ShowVideo prints its placement and calls completed, or failed when there is
+// no video. AdsFlow's strategy always takes the offer path.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,7 +33,6 @@ public static class Ads
     }
 }
 
-// The ad flow's strategy: this stand-in always takes the offer path.
 public static class AdsFlow
 {
     public sealed class Strategy

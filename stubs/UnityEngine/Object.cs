@@ -103,18 +103,14 @@ namespace UnityEngine
         internal bool asset;
         private bool active = true;
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             asset = Scene.BuildingAsset;
             var t = new Transform();
             t.gameObject = this;
-            this.components.Add(t);
+            components.Add(t);
             Scene.Register(this);
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform

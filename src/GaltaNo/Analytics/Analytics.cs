@@ -19,7 +19,6 @@ namespace GaltaNo.Analytics
         }
     }
 
-    // The game's analytics events, sent to Mixpanel once it is ready.
     public static class Analytics
     {
         public static void SendEvent(string eventName, EnumPriority priority)

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 namespace GaltaNo.Sound
 {
-    // The game's sounds by id, played through one AudioSource.
     public static class SoundManager
     {
         private static readonly Dictionary<string, AudioClip> Sounds = new Dictionary<string, AudioClip>();
@@ -31,7 +30,6 @@ namespace GaltaNo.Sound
         }
     }
 
-    // Plays its sound when the button on its object is clicked.
     public abstract class SoundHandlerClick : MonoBehaviour
     {
         protected abstract string soundID { get; }

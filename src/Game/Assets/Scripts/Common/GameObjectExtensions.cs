@@ -10,7 +10,6 @@ namespace Game.Assets.Scripts.Common
             return component != null ? component : gameObject.AddComponent<T>();
         }
 
-        // The component of the child at that path ("Body/Loco"), or null.
         public static T GetComponent<T>(this GameObject gameObject, string childPath) where T : Component
         {
             var child = gameObject.transform.Find(childPath);

@@ -28,7 +28,6 @@ namespace Game.Assets.Scripts.Common
             }
         }
 
-        // min included, max excluded, so that ranges that meet do not overlap.
         public static bool CheckNumberInRange(float value, float min, float max)
         {
             return value >= min && value < max;

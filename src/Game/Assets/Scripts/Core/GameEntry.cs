@@ -6,8 +6,6 @@ using UnityEngine;
 
 namespace Game.Assets.Scripts.Core
 {
-    // The start: the scene's entry object. It readies the profile and analytics, starts the game, runs the frame
-    // loop of the LoopBehaviours, and passes the app's pause and resume on to the game.
     public class GameEntry : MonoBehaviour
     {
         public static GameEntry Instance { get; private set; }

@@ -18,8 +18,6 @@ namespace Game.Assets.Scripts.View
         }
     }
 
-    // Reads the pointer each frame and calls the free handlers: down on a press, move while it is held and moves,
-    // tap on a release that has barely moved from where it was pressed.
     public class InputManager : LoopBehaviour
     {
         private const float TapDistance = 10f;

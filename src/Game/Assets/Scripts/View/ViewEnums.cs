@@ -8,7 +8,6 @@ namespace Game.Assets.Scripts.View
         Death
     }
 
-    // The raptor's lanes from the top: first, second, third.
     public enum PathIDs
     {
         first,

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace Game.Assets.Scripts.Core.Behaviours
 {
-    // A plain object in the game's frame loop: Init joins the loop, Update runs each frame while LoopsActive,
-    // Dispose leaves it. GameEntry runs the loop.
     public abstract class LoopBehaviour : IDisposable
     {
         private static readonly List<LoopBehaviour> Running = new List<LoopBehaviour>();

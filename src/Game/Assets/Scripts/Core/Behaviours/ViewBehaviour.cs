@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace Game.Assets.Scripts.Core.Behaviours
 {
-    // A LoopBehaviour with a view: an instance of the prefab at TemplatePath, destroyed with it.
     public abstract class ViewBehaviour : LoopBehaviour
     {
         protected abstract string TemplatePath { get; }

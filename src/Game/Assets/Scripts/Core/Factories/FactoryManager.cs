@@ -5,7 +5,6 @@ using Game.Assets.Scripts.Core.Factories.Attributes;
 
 namespace Game.Assets.Scripts.Core.Factories
 {
-    // Builds the class marked [SetFactory] whose [SetFactoryPointer] names the asked type and pointer.
     public class FactoryManager
     {
         private static FactoryManager instance;

@@ -1,48 +1,40 @@
-using System.Globalization;
-using System.Text.Json;
+using System.Collections.Generic;
 
 namespace Game.Assets.Scripts.Core.Json
 {
-    // A node of JSON data: its key, its child nodes by path and its numbers.
     public class JsonData
     {
-        private readonly JsonElement element;
+        private readonly Dictionary<string, object> node;
 
         public string Key { get; private set; }
 
         public JsonData(string key, string json)
+            : this(key, (Dictionary<string, object>)MoPubInternal.ThirdParty.MiniJSON.Json.Deserialize(json))
         {
-            Key = key;
-            using (var document = JsonDocument.Parse(json))
-            {
-                element = document.RootElement.Clone();
-            }
         }
 
-        private JsonData(string key, JsonElement element)
+        private JsonData(string key, Dictionary<string, object> node)
         {
             Key = key;
-            this.element = element;
+            this.node = node;
         }
 
         public JsonData GetNode(string path, char separator)
         {
-            var node = element;
+            var current = node;
             var key = Key;
             foreach (var part in path.Split(separator))
             {
-                node = node.GetProperty(part);
+                current = (Dictionary<string, object>)current[part];
                 key = part;
             }
-            return new JsonData(key, node);
+            return new JsonData(key, current);
         }
 
         public float GetFloat(string key)
         {
-            var value = element.GetProperty(key);
-            return value.ValueKind == JsonValueKind.String
-                ? float.Parse(value.GetString(), CultureInfo.InvariantCulture)
-                : value.GetSingle();
+            var value = node[key];
+            return value is long ? (long)value : (float)(double)value;
         }
     }
 }

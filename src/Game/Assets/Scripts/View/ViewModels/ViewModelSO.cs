@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Game.Assets.Scripts.View.ViewModels
 {
-    // A view model over a ScriptableObject loaded from Resources at FilePath.
     public abstract class ViewModelSO<T> : IDisposable where T : ScriptableObject
     {
         private T model;

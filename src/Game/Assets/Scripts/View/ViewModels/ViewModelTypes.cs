@@ -9,7 +9,6 @@ namespace Game.Assets.Scripts.View.ViewModels
         string Id { get; }
     }
 
-    // The base of view models that are made from a node of JSON data.
     public abstract class ChildrenContainer
     {
     }

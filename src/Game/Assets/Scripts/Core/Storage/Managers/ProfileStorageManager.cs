@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace Game.Assets.Scripts.Core.Storage.Managers
 {
-    // The saved profile: typed values by key, each with its default until it is set.
     public abstract class ProfileStorageManager
     {
         private const string FirstLaunchKey = "FirstLaunch";

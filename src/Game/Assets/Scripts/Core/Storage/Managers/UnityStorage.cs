@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace Game.Assets.Scripts.Core.Storage.Managers
 {
-    // Typed values over Unity's PlayerPrefs; a bool is kept as 1 or 0.
     public static class UnityStorage
     {
         public static int GetInt(string key, int defaultValue)
