@@ -70,6 +70,14 @@ public abstract class GameTest : IDisposable
         get { return ERProfileStorageManager.Instance; }
     }
 
+    // A player past the first race and the tutorial.
+    protected static void Veteran()
+    {
+        Profile.ReplayRaceCount = 1;
+        Profile.BestScore = 15;
+        Profile.ShowTutorial = false;
+    }
+
     protected static Loco Loco
     {
         get { return ExtinctionRace.Instance.Loco; }

@@ -141,9 +141,7 @@ public class MenuTests : GameTest
     [Fact]
     public void ARaceThatFillsTheScorePanelEndsWithTheSimpleEggWhoseClosingShowsAnInterstitial()
     {
-        Profile.ReplayRaceCount = 1;
-        Profile.BestScore = 15;
-        Profile.ShowTutorial = false;
+        Veteran();
         Clicks("StartButton", "BoosterButton");
         Ads.VideoAvailable = false;
         WaitForDeath();

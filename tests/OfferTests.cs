@@ -27,14 +27,6 @@ public class OfferTests : GameTest
         Assert.True(Shown("ReplayButton"));
     }
 
-    // A player past the first race and the tutorial.
-    private static void Veteran()
-    {
-        Profile.ReplayRaceCount = 1;
-        Profile.BestScore = 15;
-        Profile.ShowTutorial = false;
-    }
-
     private static FinishGameScreen.Banner Banner(string name)
     {
         return GameObject.Find("MainMenuPanel").transform.GetComponentsInChildren<FinishGameScreen.Banner>().Single(b => b.name == name);
