@@ -94,6 +94,15 @@ public abstract class GameTest : IDisposable
         Host.Frame();
     }
 
+    // Opens the egg shown in the egg window.
+    protected static void CrackEgg()
+    {
+        Click("CrackEggButton");
+        Click("CrackEggButton");
+        Click("CrackEggButton");
+        Wait(2f);
+    }
+
     protected static void Tap()
     {
         Program.Touch(new Vector2(200, 300));

@@ -27,12 +27,6 @@ public class MenuTests : GameTest
         }
     }
 
-    private static void CrackEgg()
-    {
-        Clicks("CrackEggButton", "CrackEggButton", "CrackEggButton");
-        Wait(2f);
-    }
-
     private static string Sent(string name, string property) => Events(name).Single().Properties[property].ToString();
 
     private static float BodyRed => Loco.View.transform.Find("Body/Loco").GetComponent<SpriteRenderer>().color.r;

@@ -284,6 +284,10 @@ public class OfferTests : GameTest
         Assert.Equal(2, Profile.FreeGiftCounter);
         Assert.Equal(TimeSpan.FromSeconds(900), NotificationManager.Scheduled[0].Delay);
         Assert.InRange((DateTime.Parse(Profile.RepeatingCoinsTimeStamp) - DateTime.Now).TotalSeconds, 890, 900);
+        CrackEgg();
+        Click("CloseRewardButton");
+        Assert.StartsWith("14 m", Text("FreeCoinsBannerContent0"));
+        Assert.False(Find<FreeCoinsBanner>().GetComponent<Button>().interactable);
     }
 
     [Fact]
