@@ -39,7 +39,7 @@ public class AdsCoinsBanner : FinishGameScreen.Banner
         }, EnumPriority.Medium);
         Action completed = () =>
         {
-            int addedCoins = UnityEngine.Random.Range(minBonusCoins, maxBonusCoins);
+            int addedCoins = UnityEngine.Random.Range(minBonusCoins, maxBonusCoins + 1);
             ERProfileStorageManager.Instance.Coins += addedCoins;
             state = 1;
             ShowContent(state);

@@ -31,6 +31,7 @@ public class TiledBackgroundItem : MonoBehaviour
 
         Renderer renderer = GetComponent<Renderer>();
 
+        Destroy(material);
         material = new Material(renderer.sharedMaterial);
         material.mainTexture = renderer.sharedMaterial.mainTexture;
         renderer.material = material;
@@ -42,6 +43,7 @@ public class TiledBackgroundItem : MonoBehaviour
 
         Renderer renderer = GetComponent<Renderer>();
 
+        Destroy(material);
         material = new Material(renderer.sharedMaterial);
         material.mainTexture = renderer.sharedMaterial.mainTexture;
         renderer.material = material;

@@ -171,7 +171,7 @@ public class OfferTests : GameTest
         Assert.True(Shown("EggForVideoBanner"));
 
         Click("CoinsForVideoBanner");
-        Assert.InRange(Profile.Coins, 75, 98);
+        Assert.InRange(Profile.Coins, 75, 99);
         Assert.Equal(Profile.Coins.ToString(), Text("CoinsForVideoBannerContent1"));
         Assert.False(Shown("CoinsForVideoBannerContent0"));
 

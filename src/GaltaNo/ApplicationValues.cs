@@ -24,6 +24,7 @@ namespace GaltaNo
                 return;
             }
             attribution = attributionData;
+            PlayerPrefs.SetString(KEY_ATTRIBUTION, attribution);
             if (!string.IsNullOrEmpty(attribution) && ASMixpanel.isReady)
             {
                 mixpanel.Mixpanel.RegisterOnce("attributed", ConvertToValue(attribution != "false"));
@@ -51,6 +52,10 @@ namespace GaltaNo
             if (obj is int)
             {
                 return new mixpanel.Value((int)obj);
+            }
+            if (obj is long)
+            {
+                return new mixpanel.Value((long)obj);
             }
             if (obj is float)
             {

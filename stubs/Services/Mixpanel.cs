@@ -18,6 +18,7 @@ namespace mixpanel
 
         public Value(string value) { plain = value; }
         public Value(int value) { plain = value; }
+        public Value(long value) { plain = value; }
         public Value(float value) { plain = value; }
         public Value(double value) { plain = value; }
         public Value(bool value) { plain = value; }

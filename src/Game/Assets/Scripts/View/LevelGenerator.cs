@@ -182,6 +182,7 @@ namespace Game.Assets.Scripts.View
         public override void Dispose()
         {
             StopLevel();
+            obstacleController.ObstaclePassed -= IncreaseScore;
 
             SetSpeedHandlers.Clear();
             SetCreateObstacleTimeHandlers.Clear();

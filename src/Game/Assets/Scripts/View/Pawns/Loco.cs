@@ -262,10 +262,10 @@ namespace Game.Assets.Scripts.View.Pawns
 
         protected virtual void EnterDeathState(ObstacleTypes obstacleType)
         {
+            _animator.SetBool(State == LocoState.Jump ? "DeathInJump" : "Death", true);
             State = LocoState.Death;
             Camera.main.GetComponent<Shaker>().StartShaking();
             FindObjectOfType<Timer>().CustomIvoke(1f, ExitDeathState);
-            _animator.SetBool(State == LocoState.Jump ? "DeathInJump" : "Death", true);
             if (EnterDeath != null) EnterDeath(obstacleType);
             
             SoundManager.PlaySound(SoundManagerConfig.GetSoundID(EnumSound.LocoDie));
