@@ -27,7 +27,7 @@ namespace Game.Assets.Scripts.View.Pawns
 
         protected override string TemplatePath
         {
-            get { return string.Format("Prefabs/Character"); }
+            get { return "Prefabs/Character"; }
         }
 
         public LocoState State
@@ -285,7 +285,7 @@ namespace Game.Assets.Scripts.View.Pawns
                 ? LevelGenerator.LevelContext.Paths.AirOrderInLayer[(int)pathID]
                 : LevelGenerator.LevelContext.Paths.GroundOrderInLayer[(int)pathID];
 
-            string bodyPath = string.Format("Body");
+            string bodyPath = "Body";
 
             SetSortingOrder(string.Format("{0}/Loco", bodyPath), orderInLayer + 2);
             SetSortingOrder(string.Format("{0}/BikeBroken", bodyPath), orderInLayer + 1);

@@ -18,7 +18,7 @@ namespace Game.Assets.Scripts.View.Shadows
 
         protected override string TemplatePath
         {
-            get { return string.Format("Prefabs/Shadow"); }
+            get { return "Prefabs/Shadow"; }
         }
 
         protected SpriteRenderer SpriteRenderer { get; private set; }
@@ -38,7 +38,7 @@ namespace Game.Assets.Scripts.View.Shadows
                 _shadowModel.Init();
             }
 
-            _bodyTransform = View.GetComponent<Transform>(string.Format("Body"));
+            _bodyTransform = View.GetComponent<Transform>("Body");
             SpriteRenderer = _bodyTransform.gameObject.GetOrAddComponent<SpriteRenderer>();
             
             InitSprite();
