@@ -265,7 +265,7 @@ public class CharacterAnimation : MonoBehaviour
         }
         currentUIPlaceholder = placeholder;
 
-        this.movingAnimation = null;
+        movingAnimation = null;
     }
 
     private IEnumerator JumpAnimation(Action endAction)

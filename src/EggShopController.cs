@@ -41,7 +41,7 @@ public class EggShopController : MonoBehaviour
     [SerializeField] private int maxCoins = 30;
     [SerializeField] private float flashTime = 1.5f;
 
-    public System.Action UpdateFinishScreen;
+    public Action UpdateFinishScreen;
 
     private Action closeWindow;
 
@@ -170,7 +170,7 @@ public class EggShopController : MonoBehaviour
                 Action flow = () =>
                 {
                     Ads.ShowInterstitial(
-                    new System.Collections.Generic.Dictionary<string, object>
+                    new Dictionary<string, object>
                     {
                         { "gameID", LevelGenerator.gameID }
                     });
@@ -219,7 +219,7 @@ public class EggShopController : MonoBehaviour
         {
             GaltaNo.Analytics.Analytics.SendEvent(
                 "RewardClaimed",
-                new System.Collections.Generic.Dictionary<string, object>
+                new Dictionary<string, object>
                 {
                     { "gameID", LevelGenerator.gameID },
                     { "rewardType", "coins" }
@@ -256,7 +256,7 @@ public class EggShopController : MonoBehaviour
 
             GaltaNo.Analytics.Analytics.SendEvent(
                 "RewardClaimed",
-                new System.Collections.Generic.Dictionary<string, object>
+                new Dictionary<string, object>
                 {
                     { "gameID", LevelGenerator.gameID },
                     { "rewardType", "skin" }

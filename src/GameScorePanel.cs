@@ -46,7 +46,7 @@ public class GameScorePanel : MonoBehaviour
 
     public void UpdatePanel(int score)
     {
-        fill.fillAmount = Mathf.Min((float)score / (float)scoreForEgg, 1);
+        fill.fillAmount = Mathf.Min((float)score / scoreForEgg, 1);
 
         if (score >= scoreForEgg && ERProfileStorageManager.Instance.ReplayRaceCount > 0)
         {

@@ -80,7 +80,7 @@ public class Skin
     {
         PlayerPrefs.SetInt(SKIN_KEY + skin.id, 1);
         PlayerPrefs.Save();
-        GaltaNo.Analytics.Analytics.SendEvent(
+        Analytics.SendEvent(
             "SkinUnlock", new Dictionary<string, object> {
             { "gameID", Game.Assets.Scripts.View.LevelGenerator.gameID },
             { "skinID", skin.name },
@@ -92,7 +92,7 @@ public class Skin
     {
         PlayerPrefs.SetInt(SKIN_KEY + skin.id, 1);
         PlayerPrefs.Save();
-        GaltaNo.Analytics.Analytics.SendEvent(
+        Analytics.SendEvent(
             "SkinUnlock", new Dictionary<string, object> {
             { "gameID", Game.Assets.Scripts.View.LevelGenerator.gameID },
             { "skinID", skin.name},
@@ -104,7 +104,7 @@ public class Skin
     {
         PlayerPrefs.SetInt(SKIN_KEY + skin.id, 1);
         PlayerPrefs.Save();
-        GaltaNo.Analytics.Analytics.SendEvent(
+        Analytics.SendEvent(
             "SkinUnlock", new Dictionary<string, object> {
             { "gameID", Game.Assets.Scripts.View.LevelGenerator.gameID },
             { "skinID", skin.name },

@@ -26,7 +26,7 @@ namespace Game.Assets.Scripts.View.GameScenes
         private TiledBackground background;
         private bool isFirstGame = true;
 
-        public System.Action RestartNormalMode;
+        public Action RestartNormalMode;
 
         private int highScore;
         private ObstacleTypes obstacleTypeHit;
@@ -39,15 +39,15 @@ namespace Game.Assets.Scripts.View.GameScenes
         private float m_TimeGameplayStart;
         private Coroutine boosterWaiter;
 
-        public Game.Assets.Scripts.View.Pawns.Loco MainCharacter
+        public Loco MainCharacter
         {
             get
             {
-                return this.mainCharacter;
+                return mainCharacter;
             }
         }
 
-        private Game.Assets.Scripts.View.Pawns.Loco mainCharacter;
+        private Loco mainCharacter;
 
         public override void Init()
         {
@@ -87,9 +87,9 @@ namespace Game.Assets.Scripts.View.GameScenes
             continuePopup.RestartGame += GameOver;
         }
 
-        private Game.Assets.Scripts.View.Pawns.Loco InitLoco()
+        private Loco InitLoco()
         {
-            Game.Assets.Scripts.View.Pawns.Loco loco = (Game.Assets.Scripts.View.Pawns.Loco)FactoryManager.Instance.Build(typeof(Game.Assets.Scripts.View.Pawns.Loco), "Loco");
+            Loco loco = (Loco)FactoryManager.Instance.Build(typeof(Loco), "Loco");
             loco.Init();
 
             return loco;
