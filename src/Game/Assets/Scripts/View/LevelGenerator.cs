@@ -74,8 +74,7 @@ namespace Game.Assets.Scripts.View
             
             LoopsActive = true;
 
-            InLevelGameplayData _startWaySetting = LevelContext.Gameplay.StartWaySetting;
-            InvokeSetSpeedHandlers(_startWaySetting.Speed);
+            InvokeSetSpeedHandlers(LevelContext.Gameplay.StartWaySetting.Speed);
             
             coinsController.StartCoinsGeneration();
             obstacleController.StartObstaclesGeneration();

@@ -35,64 +35,25 @@ namespace Game.Assets.Scripts.View.ViewModels
         
         public GameCameraViewModel(JsonData data) : base(data)
         {
-            var node1 = data.GetNode("originalPosition", '/');
-            var x1 = node1.GetFloat("x");
-            var y1 = node1.GetFloat("y");
-            var z1 = node1.GetFloat("z");
+            OriginalPosition = DecodeVector3(data.GetNode("originalPosition", '/'));
+            OriginalRotation = DecodeVector3(data.GetNode("originalRotation", '/'));
 
-            OriginalPosition = new Vector3(x1, y1, z1);
+            var fovSize = data.GetNode("fovSize", '/');
+            FOVSize = new MinMaxValue(fovSize.GetFloat("Min"), fovSize.GetFloat("Max"));
 
-            var node2 = data.GetNode("originalRotation", '/');
-            var x2 = node2.GetFloat("x");
-            var y2 = node2.GetFloat("y");
-            var z2 = node2.GetFloat("z");
+            var positionXForFOVSizeMax = data.GetNode("positionXForFOVSizeMax", '/');
+            PositionXForFOVSizeMax = new MinMaxValue(positionXForFOVSizeMax.GetFloat("Min"), positionXForFOVSizeMax.GetFloat("Max"));
 
-            OriginalRotation = new Vector3(x2, y2, z2);
-
-            float min, max;
-
-            var node3 = data.GetNode("fovSize", '/');
-            min = node3.GetFloat("Min");
-            max = node3.GetFloat("Max");
-
-            FOVSize = new MinMaxValue(min, max);
-
-            var node4 = data.GetNode("positionXForFOVSizeMax", '/');
-            min = node4.GetFloat("Min");
-            max = node4.GetFloat("Max");
-
-            PositionXForFOVSizeMax = new MinMaxValue(min, max);
-
-            var node5 = data.GetNode("positionYForFOVSizeMax", '/');
-            min = node5.GetFloat("Min");
-            max = node5.GetFloat("Max");
-
-            PositionYForFOVSizeMax = new MinMaxValue(min, max);
+            var positionYForFOVSizeMax = data.GetNode("positionYForFOVSizeMax", '/');
+            PositionYForFOVSizeMax = new MinMaxValue(positionYForFOVSizeMax.GetFloat("Min"), positionYForFOVSizeMax.GetFloat("Max"));
 
             SpeedZoom = data.GetFloat("speedZoom");
             SpeedMove = data.GetFloat("speedMove");
             FarClipPlane = data.GetFloat("farClipPlane");
 
-            var node6 = data.GetNode("backgroundLocalPosition", '/');
-            var x3 = node6.GetFloat("x");
-            var y3 = node6.GetFloat("y");
-            var z3 = node6.GetFloat("z");
-
-            BackgroundLocalPosition = new Vector3(x3, y3, z3);
-
-            var node7 = data.GetNode("backgroundLocalRotation", '/');
-            var x4 = node7.GetFloat("x");
-            var y4 = node7.GetFloat("y");
-            var z4 = node7.GetFloat("z");
-
-            BackgroundLocalRotation = new Vector3(x4, y4, z4);
-
-            var node8 = data.GetNode("backgroundLocalScale", '/');
-            var x5 = node8.GetFloat("x");
-            var y5 = node8.GetFloat("y");
-            var z5 = node8.GetFloat("z");
-
-            BackgroundLocalScale = new Vector3(x5, y5, z5);
+            BackgroundLocalPosition = DecodeVector3(data.GetNode("backgroundLocalPosition", '/'));
+            BackgroundLocalRotation = DecodeVector3(data.GetNode("backgroundLocalRotation", '/'));
+            BackgroundLocalScale = DecodeVector3(data.GetNode("backgroundLocalScale", '/'));
 
             DecodeFieldModeSetting(data.GetNode("FieldMode12x8", '/'), ref FieldMode12x8FovSize, ref FieldMode12x8OriginalPosition, ref FieldMode12x8OriginalRotation);
             DecodeFieldModeSetting(data.GetNode("FieldMode10x6", '/'), ref FieldMode10x6FovSize, ref FieldMode10x6OriginalPosition, ref FieldMode10x6OriginalRotation);
