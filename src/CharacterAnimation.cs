@@ -158,15 +158,15 @@ public class CharacterAnimation : MonoBehaviour
     private IEnumerator Jump()
     {
         body.sprite = currentSkin.bodyFlyUp;
-        int coutner = 0;
+        int counter = 0;
         while (true)
         {
 
-            if (coutner == 4)
+            if (counter == 4)
             {
                 body.sprite = currentSkin.bodyFlyDown;
             }
-            coutner++;
+            counter++;
 
             yield return new WaitForSeconds(0.12f);
         }
@@ -175,21 +175,21 @@ public class CharacterAnimation : MonoBehaviour
     private IEnumerator Idel()
     {
         body.sprite = currentSkin.idle1;
-        int coutner = 0;
+        int counter = 0;
         while (true)
         {
-            switch (coutner) {
+            switch (counter) {
 		        case (0):
 		        body.sprite = currentSkin.idle1;
-		        coutner = 1;
+		        counter = 1;
 		        break;
 		        case (1):
 		        body.sprite = currentSkin.idle2;
-		        coutner = 2;
+		        counter = 2;
 		        break;
 		        case (2):
 		        body.sprite = currentSkin.idle3;
-		        coutner = 0;
+		        counter = 0;
 		        break;
             }
 

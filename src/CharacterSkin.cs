@@ -49,21 +49,21 @@ public class CharacterSkin : MonoBehaviour
         var achievementProgress = Mathf.Clamp(unlockCount, 0f, 1f) * 100f;
         GaltaNo.GameServices.GameServices.ReportAchievementProgress("ACHIEVEMENT_ID_PLACEHOLDER", achievementProgress);
 
-        Skin selectedSkint = skins.Find(item => item.id == selectedID);
-        if (selectedSkint != null)
+        Skin selectedSkin = skins.Find(item => item.id == selectedID);
+        if (selectedSkin != null)
         {
-            if (selectedSkint.IsUnlock())
+            if (selectedSkin.IsUnlock())
             {
                 ERProfileStorageManager.Instance.SelectedSkin = selectedID;
-                currentSkin = selectedSkint;
+                currentSkin = selectedSkin;
             }
-            characterAnimation.SetSkin(selectedSkint);
+            characterAnimation.SetSkin(selectedSkin);
 
             if (UpdateDescription != null)
             {
                 UpdateDescription(currentSkin);
             }
-            return selectedSkint;
+            return selectedSkin;
         }
         else
         {

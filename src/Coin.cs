@@ -41,11 +41,11 @@ public class Coin : RoadObject
 
     private System.Collections.IEnumerator CoinAnimation()
     {
-        var coutner = 0;
+        var counter = 0;
         while (true)
         {
-            spriteRenderer.sprite = coinsSprites[coutner];
-            coutner = (coutner + 1 >= coinsSprites.Length) ? 0 : coutner + 1;
+            spriteRenderer.sprite = coinsSprites[counter];
+            counter = (counter + 1 >= coinsSprites.Length) ? 0 : counter + 1;
             yield return new WaitForSeconds(0.05f);
         }
     }

@@ -18,11 +18,11 @@ public class ContinuePopup : MonoBehaviour
 
     private Coroutine waitTimer;
 
-    private Image transpanacyBG;
+    private Image transparencyBG;
 
     private void Start()
     {
-        transpanacyBG = GetComponent<Image>();
+        transparencyBG = GetComponent<Image>();
 
         Hide();
         videoButton.onClick.AddListener(() =>
@@ -46,7 +46,7 @@ public class ContinuePopup : MonoBehaviour
 
     public void Show()
     {
-        transpanacyBG.enabled = true;
+        transparencyBG.enabled = true;
 
         panel.SetActive(true);
 
@@ -61,7 +61,7 @@ public class ContinuePopup : MonoBehaviour
 
     public void Hide()
     {
-        transpanacyBG.enabled = false;
+        transparencyBG.enabled = false;
 
         panel.SetActive(false);
 

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class EggShopController : MonoBehaviour
 {
-    private const int GOLDEN_EGG_CHACNE = 100;
+    private const int GOLDEN_EGG_CHANCE = 100;
 
     [SerializeField] private Image getEggWindow;
     [SerializeField] private Button crashEggButton;
@@ -64,13 +64,13 @@ public class EggShopController : MonoBehaviour
         return UnityEngine.Random.Range(minGoldenCoins, maxGoldenCoins);
     }
 
-    public void Init(Action playButtonDelegate, Action<bool> SetVisisbleUI)
+    public void Init(Action playButtonDelegate, Action<bool> SetVisibleUI)
     {
         shareImage.sprite = androidShareIcon;
 
         getSocial = GameObject.FindObjectOfType<ViewGetSocial>();
 
-        SetVisibleMainMenuUI = SetVisisbleUI;
+        SetVisibleMainMenuUI = SetVisibleUI;
 
         buyEgg.UpdateFinishScreen += UpdateFinishScreen;
         buyEgg.Init();
@@ -211,9 +211,9 @@ public class EggShopController : MonoBehaviour
 
     private void ShowReward()
     {
-        var chance = UnityEngine.Random.Range(0, GOLDEN_EGG_CHACNE);
+        var chance = UnityEngine.Random.Range(0, GOLDEN_EGG_CHANCE);
         var index = currentEggType == EggsTypes.Simple ? goldChanceForSimpleEggs :
-                    currentEggType == EggsTypes.Special ? goldChanceForSpecialEggs : GOLDEN_EGG_CHACNE;
+                    currentEggType == EggsTypes.Special ? goldChanceForSpecialEggs : GOLDEN_EGG_CHANCE;
 
         if (chance < index)
         {
@@ -240,7 +240,7 @@ public class EggShopController : MonoBehaviour
         else
         {
             var raptorProbability = unlockedCharacters.Count == 0 ? chanceGetDoubleRaptor :
-                                                    UnityEngine.Random.Range(0, GOLDEN_EGG_CHACNE);
+                                                    UnityEngine.Random.Range(0, GOLDEN_EGG_CHANCE);
             int skinIndex = 0;
 
             if (raptorProbability < chanceGetDoubleRaptor || lockedCharacters.Count == 0)

@@ -77,7 +77,7 @@ public class NotificationsManager : MonoBehaviour
 
     private void CreateNotification(int seconds, string message, int index)
     {
-        AndroidNotifiaction(index, seconds, message);
+        AndroidNotification(index, seconds, message);
     }
 
     private IEnumerator EditorNotification(float endTimeSec, string message)
@@ -96,7 +96,7 @@ public class NotificationsManager : MonoBehaviour
         }
     }
 
-    private void AndroidNotifiaction(int id, int seconds, string message)
+    private void AndroidNotification(int id, int seconds, string message)
     {
         NotificationParams notificationParams =
             new NotificationParams {

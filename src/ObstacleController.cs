@@ -14,7 +14,7 @@ public class ObstacleController : MonoBehaviour
     private List<int> waitingObstacles = new List<int> {0, 1, 2, 3, 4, 5, 6};
 
     private Obstacle obstacle;
-    private ObstacleInterval cuurentObstacleInterval;
+    private ObstacleInterval currentObstacleInterval;
 
     private Coroutine coroutine;
 
@@ -38,7 +38,7 @@ public class ObstacleController : MonoBehaviour
             if (speed >= obstaclesIntervals[i].startSpeed && 
                 speed < obstaclesIntervals[i].endSpeed)
             {
-                cuurentObstacleInterval = obstaclesIntervals[i];
+                currentObstacleInterval = obstaclesIntervals[i];
             }
         }
     }
@@ -57,8 +57,8 @@ public class ObstacleController : MonoBehaviour
 
     IEnumerator ObstacleCreater()
     {
-        yield return new WaitForSeconds(UnityEngine.Random.Range(cuurentObstacleInterval.startObstacleInterval,
-            cuurentObstacleInterval.endObstacleInterval));
+        yield return new WaitForSeconds(UnityEngine.Random.Range(currentObstacleInterval.startObstacleInterval,
+            currentObstacleInterval.endObstacleInterval));
 
         if (obstacle != null)
             Destroy(obstacle.gameObject);
@@ -108,8 +108,8 @@ public class ObstacleController : MonoBehaviour
             obstacle.gameObject.transform.localPosition = new Vector3(0, 0, 10);
             obstacle.Init(movingPositions[wayID], wayID == 0 ? 1 : wayID, obstacle.GetObstacleType() == ObstacleTypes.TripleWallInAir);
 
-            var currentInterval = UnityEngine.Random.Range(cuurentObstacleInterval.startObstacleInterval,
-                cuurentObstacleInterval.endObstacleInterval);
+            var currentInterval = UnityEngine.Random.Range(currentObstacleInterval.startObstacleInterval,
+                currentObstacleInterval.endObstacleInterval);
             
             yield return new WaitForSeconds(currentInterval * 0.55f);
 

@@ -30,9 +30,9 @@ namespace Game.Assets.Scripts.View {
             var prevWorld = Camera.main.ScreenToWorldPoint(prevScreenPosition);
             var newWorld = Camera.main.ScreenToWorldPoint(manipulatorInfo.ScreenPosition);
 
-            var threepWorldPosition = newWorld - new Vector3(0, prevWorld.y, 0);
+            var worldDelta = newWorld - new Vector3(0, prevWorld.y, 0);
 
-            OnMove(threepWorldPosition);
+            OnMove(worldDelta);
         }
 
         void OnBegun(ManipulatorInfo manipulatorInfo) {

@@ -293,9 +293,9 @@ namespace Game.Assets.Scripts.View.Pawns
 
         private void SetSortingOrder(string spriteRendererPath, int sortingOrder)
         {
-            var rendereRenderer = View.GetComponent<SpriteRenderer>(spriteRendererPath);
-            if (rendereRenderer != null)
-                rendereRenderer.sortingOrder = sortingOrder;
+            var spriteRenderer = View.GetComponent<SpriteRenderer>(spriteRendererPath);
+            if (spriteRenderer != null)
+                spriteRenderer.sortingOrder = sortingOrder;
         }
 
         public void ContinueGame()
