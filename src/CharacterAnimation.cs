@@ -242,9 +242,9 @@ public class CharacterAnimation : MonoBehaviour
         //fix for flying during grounding
         if (!Mathf.Approximately(placeholder.GetPosition().y, currentUIPlaceholder.GetPosition().y) && !isDeath)
         {
-            float length1 = Mathf.Abs(placeholder.GetPosition().y - startPosition.y);
-            float length2 = Mathf.Abs(placeholder.GetPosition().y - currentUIPlaceholder.GetPosition().y);
-            factor = length1 / length2;
+            float remainingLength = Mathf.Abs(placeholder.GetPosition().y - startPosition.y);
+            float fullLength = Mathf.Abs(placeholder.GetPosition().y - currentUIPlaceholder.GetPosition().y);
+            factor = remainingLength / fullLength;
         }
         float calculatedTime = time * factor;
 
