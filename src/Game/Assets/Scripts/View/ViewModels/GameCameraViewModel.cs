@@ -38,14 +38,9 @@ namespace Game.Assets.Scripts.View.ViewModels
             OriginalPosition = DecodeVector3(data.GetNode("originalPosition", '/'));
             OriginalRotation = DecodeVector3(data.GetNode("originalRotation", '/'));
 
-            var fovSize = data.GetNode("fovSize", '/');
-            FOVSize = new MinMaxValue(fovSize.GetFloat("Min"), fovSize.GetFloat("Max"));
-
-            var positionXForFOVSizeMax = data.GetNode("positionXForFOVSizeMax", '/');
-            PositionXForFOVSizeMax = new MinMaxValue(positionXForFOVSizeMax.GetFloat("Min"), positionXForFOVSizeMax.GetFloat("Max"));
-
-            var positionYForFOVSizeMax = data.GetNode("positionYForFOVSizeMax", '/');
-            PositionYForFOVSizeMax = new MinMaxValue(positionYForFOVSizeMax.GetFloat("Min"), positionYForFOVSizeMax.GetFloat("Max"));
+            FOVSize = DecodeMinMaxValue(data.GetNode("fovSize", '/'));
+            PositionXForFOVSizeMax = DecodeMinMaxValue(data.GetNode("positionXForFOVSizeMax", '/'));
+            PositionYForFOVSizeMax = DecodeMinMaxValue(data.GetNode("positionYForFOVSizeMax", '/'));
 
             SpeedZoom = data.GetFloat("speedZoom");
             SpeedMove = data.GetFloat("speedMove");

@@ -34,10 +34,14 @@ namespace Game.Assets.Scripts.View.ViewModels
     {
         private static void DecodeFieldModeSetting(JsonData node, ref MinMaxValue fovSize, ref Vector3 originalPosition, ref Vector3 originalRotation)
         {
-            var fov = node.GetNode("fovSize", '/');
-            fovSize = new MinMaxValue(fov.GetFloat("Min"), fov.GetFloat("Max"));
+            fovSize = DecodeMinMaxValue(node.GetNode("fovSize", '/'));
             originalPosition = DecodeVector3(node.GetNode("originalPosition", '/'));
             originalRotation = DecodeVector3(node.GetNode("originalRotation", '/'));
+        }
+
+        private static MinMaxValue DecodeMinMaxValue(JsonData node)
+        {
+            return new MinMaxValue(node.GetFloat("Min"), node.GetFloat("Max"));
         }
 
         private static Vector3 DecodeVector3(JsonData node)
